@@ -47,6 +47,7 @@ namespace VersionMaker
             // Reading must finish first, because the version and the line index come from the file
             // contents.
             readPhpFile();
+            if (_contents == null) return;
             string newVer=createNewVersionNum();
             writePhpFile(newVer);
         }
@@ -56,8 +57,7 @@ namespace VersionMaker
             Console.WriteLine("读取 【 Version.php 】 文件...");
             try
             {
-                // OpenOrCreate leaves an empty file behind when none exists.
-                fs = new FileStream(_curPath + "\\" + PHP_FILE_NAME, FileMode.OpenOrCreate, FileAccess.Read);
+                fs = new FileStream(Path.Combine(_curPath, PHP_FILE_NAME), FileMode.Open, FileAccess.Read);
                 StreamReader sr = new StreamReader(fs, Encoding.UTF8);
                 _contents = new List<string>();
                 String line;
@@ -80,7 +80,7 @@ namespace VersionMaker
                 displayFileContent();
             }
             catch (FileNotFoundException){
-                Console.WriteLine("文件 【 " + _curPath +"\\"+ PHP_FILE_NAME + " 】 不存在！");
+                Console.WriteLine("文件 【 " + Path.Combine(_curPath, PHP_FILE_NAME) + " 】 不存在！");
                 pauseInfo();
             }
             catch (Exception e) {
@@ -169,7 +169,7 @@ namespace VersionMaker
             try
             {
                 // FileMode.Create truncates the existing file before the new contents are written.
-                fs= new FileStream(_curPath + "\\" + PHP_FILE_NAME, FileMode.Create, FileAccess.Write);
+                fs= new FileStream(Path.Combine(_curPath, PHP_FILE_NAME), FileMode.Create, FileAccess.Write);
                 sw = new StreamWriter(fs, Encoding.UTF8);
                 sw.Write(_sb.ToString());
                 sw.Close();
