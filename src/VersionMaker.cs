@@ -47,7 +47,7 @@ namespace VersionMaker
             // Reading must finish first, because the version and the line index come from the file
             // contents.
             readPhpFile();
-            if (_contents == null) return;
+            if (_contents == null || _targetLine == null) return;
             string newVer=createNewVersionNum();
             writePhpFile(newVer);
         }
@@ -85,6 +85,7 @@ namespace VersionMaker
             }
             catch (Exception e) {
                 Console.WriteLine("发生异常：" + e.StackTrace);
+                _contents = null;
                 pauseInfo();
             }
         }
@@ -170,7 +171,7 @@ namespace VersionMaker
             {
                 // FileMode.Create truncates the existing file before the new contents are written.
                 fs= new FileStream(Path.Combine(_curPath, PHP_FILE_NAME), FileMode.Create, FileAccess.Write);
-                sw = new StreamWriter(fs, Encoding.UTF8);
+                sw = new StreamWriter(fs, new UTF8Encoding(false));
                 sw.Write(_sb.ToString());
                 sw.Close();
                 fs.Close();

@@ -26,6 +26,8 @@ namespace VersionMaker.Tests
             File.WriteAllText(PhpPath, "<?php\n$version=\"1.09\";\n?>\n");
             Run();
             Assert.Equal("<?php\r\n$version=\"1.10\";\r\n?>\r\n", File.ReadAllText(PhpPath));
+            // No byte order mark before the PHP open tag.
+            Assert.Equal((byte)'<', File.ReadAllBytes(PhpPath)[0]);
         }
 
         [Theory]
@@ -45,6 +47,14 @@ namespace VersionMaker.Tests
             string output = Run();
             Assert.Contains("文件 【 " + PhpPath + " 】 不存在！", output);
             Assert.False(File.Exists(PhpPath));
+        }
+
+        [Fact]
+        public void CreateVersionPhp_NoVersionLine_LeavesFile()
+        {
+            File.WriteAllText(PhpPath, "<?php\n$ver=\"1.09\";\n");
+            Run();
+            Assert.Equal("<?php\n$ver=\"1.09\";\n", File.ReadAllText(PhpPath));
         }
     }
 }
